@@ -48,7 +48,7 @@ public static class Program
             if (shown != loads) Console.WriteLine("scene: " + Engine.Scene);
             shown = loads;
             var texts = Engine.Objects.Select(g => g.GetComponent<Text>()).Where(t => t != null).Select(t => " | " + t.text);
-            var panels = Engine.Objects.Where(g => g.activeSelf && "Popup Paused Next".Contains(g.name)).Select(g => " " + g.name);
+            var panels = Engine.Objects.Where(g => g.activeSelf && new[] { "Popup", "Paused", "Next" }.Contains(g.name)).Select(g => " " + g.name);
             Console.WriteLine("music " + (music.enabled ? "on" : "off") + string.Concat(texts) + " | shown:" + string.Concat(panels));
         }
     }

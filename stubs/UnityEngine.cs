@@ -16,7 +16,7 @@ public static class Engine
     public static string Scene;
     static Action<string> build;
     static Dictionary<IEnumerator, (MonoBehaviour owner, double at)> routines = new();
-    internal static double now;
+    static double now;
 
     // A new run; sceneBuilder makes a scene's objects as it loads.
     public static void Reset(Action<string> sceneBuilder)
