@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
+using UnityEngine.SceneManagement;
 
 public class LevelResult : MonoBehaviour
 {
@@ -10,9 +11,8 @@ public class LevelResult : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        // A win already advances Currentlevel, so this is the level Next would load through the
-        // Loading scene.
-        if (PlayerPrefs.GetInt("Currentlevel").Equals(10))
+        // A win already advances Currentlevel, so 11 follows the last level.
+        if (PlayerPrefs.GetInt("Currentlevel").Equals(11))
         {
             nextBtn.SetActive(false);
         }
@@ -34,6 +34,7 @@ public class LevelResult : MonoBehaviour
     {
         clickSound.Play();
         Time.timeScale = 1f;
+        if (SceneManager.GetActiveScene().name == "levelComplete") PlayerPrefs.SetInt("Currentlevel", PlayerPrefs.GetInt("Currentlevel") - 1);
         Initiate.Fade("MainGame", Color.black, 3f);
     }
 

@@ -152,8 +152,9 @@ public class ScriptManager : MonoBehaviour {
             // For example, 3 thieves with 1 left shows "2/3".
             bustedCarsText.text = "" + (totalCars - Cars.Count) + "/" + totalCars;
         }
-        else
+        else if (!isTriggered)
         {
+            isTriggered = true;
             bgMusic.enabled = true;
             Initiate.Fade("LevelFailed", Color.black, 3f);
             FindObjectOfType<AdsInappManager>().GetComponent<AdsInappManager>().logEvent("Level " + level + " Failed");

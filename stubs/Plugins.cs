@@ -25,7 +25,11 @@ namespace UnityEngine.SceneManagement
             pending.Add(op);
             return op;
         }
+
+        public static Scene GetActiveScene() => new() { name = Engine.Scene };
     }
+
+    public struct Scene { public string name; }
 }
 
 namespace UnityEngine.UI

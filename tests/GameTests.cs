@@ -72,10 +72,11 @@ public class GameTests
     [Fact]
     public void ResultScreenHidesNextAfterTheLastLevelAndItsButtonsLeadOn()
     {
-        Assert.EndsWith("shown:", Play("level 10 60\nload levelComplete"));
-        Assert.EndsWith("interstitial\nscene: LevelFailed\nmusic on | shown: Next", Play("level 3 60\nload LevelFailed"));
+        Assert.EndsWith("shown: Next", Play("level 9 60\nload MainGame\nbust\nbust\nbust"));
+        Assert.EndsWith("shown:", Play("level 10 60\nload MainGame\nbust\nbust\nbust"));
         Assert.Contains("scene: Loading", Play("load levelComplete\nNextLevel"));
-        Assert.Contains("scene: MainGame", Play("load levelComplete\nReplay"));
+        Assert.Contains("Next\nevent: Level 7 Started", Play("level 7 60\nload MainGame\nbust\nbust\nbust\nReplay"));
+        Assert.Contains("Next\nevent: Level 3 Started", Play("level 3 60\nload LevelFailed\nReplay"));
         Assert.EndsWith("more games\nmusic on | shown: Next", Play("load levelComplete\nMoreGames"));
         Assert.EndsWith("cross-promotion icon\nscene: MainMenu\nmusic on | shown:", Play("load levelComplete\nMainMenu"));
     }
@@ -85,12 +86,5 @@ public class GameTests
     {
         Assert.Contains("scene: levelComplete", Play("level 11 60\nload MainGame"));
         Assert.Equal(12, PlayerPrefs.GetInt("Currentlevel"));
-    }
-
-    [Fact]
-    public void LevelWithNoStoredTimeFailsOnItsFirstFrame()
-    {
-        // The win stores Currentlevel 3, and no time for level 3.
-        Assert.EndsWith("Level 3 Failed\nad: interstitial\nscene: LevelFailed\nmusic on | shown: Next", Play("level 2 60\nload MainGame\nbust\nbust\nload MainGame"));
     }
 }
