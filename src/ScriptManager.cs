@@ -192,7 +192,7 @@ public class ScriptManager : MonoBehaviour {
     GameObject InstantiateThief()
     {
         // Clones spawn at this manager's transform, and BustedLogic gets the bike and this object.
-        GameObject clone = Instantiate(thiefCar, transform.position, transform.rotation) as GameObject;
+        GameObject clone = Instantiate(thiefCar, transform.position, transform.rotation);
         clone.GetComponent<BustedLogic>().bike = bike;
         clone.GetComponent<BustedLogic>().Manager = this.gameObject;
         Cars.Add(clone);
